@@ -1,0 +1,5 @@
+public struct Question
+{
+	public string	 question;
+	public string[]	 answers;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TutorialVisible : MonoBehaviour
+{
+  public bool state;
+  public GameManager gamemanager;
+
+  void OnEnable()
+  {
+    if (gamemanager.Tutorial) gameObject.SetActive( state );
+  }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CardDisplayCard : MonoBehaviour
+{
+  public Card card;
+
+  void OnEnable()
+  {
+    if ( card != null ) GetComponent<CardDisplay>().SetCard( card );
+  }
+}
