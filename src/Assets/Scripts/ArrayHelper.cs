@@ -88,7 +88,7 @@ public static class ArrayHelper {
 	/// </summary>
 	/// <param name="array">The original array.</param>
 	/// <typeparam name="T">The type of the array elements.</typeparam>
-	public static T Random<T>(T[] array) {
+	public static T Random<T>(this T[] array) {
 		if (array != null && array.Length > 0) {
 			return array[UnityEngine.Random.Range(0, array.Length)];
 		}
@@ -122,7 +122,7 @@ public static class ArrayHelper {
 	/// </summary>
 	/// <param name="array">The original array.</param>
 	/// <typeparam name="T">The type of the array elements.</typeparam>
-	public static T[] Shuffle<T>(T[] array) {
+	public static T[] Shuffle<T>(this T[] array) {
 		if (array != null && array.Length > 1) {
 			for (int i = 0; i < array.Length; ++i) {
 				T temp = array[i];

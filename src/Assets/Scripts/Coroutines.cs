@@ -57,7 +57,7 @@ public static class Coroutines {
 	/// </summary>
 	/// <param name="animator">The animator.</param>
 	/// <param name="layer">The animator layer.</param>
-	public static IEnumerator WaitForAnimation(Animator animator, int layer) {
+	public static IEnumerator WaitForAnimation(Animator animator, int layer = 0) {
 		yield return null;
 		yield return null;
 		AnimatorStateInfo stateInfo = animator.IsInTransition(layer) ? animator.GetNextAnimatorStateInfo(layer) : animator.GetCurrentAnimatorStateInfo(layer);

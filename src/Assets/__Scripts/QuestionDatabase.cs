@@ -7,7 +7,7 @@ using UnityEngine;
 public class QuestionDatabase : MonoBehaviour
 {
     #region Constants
-    public const string formatDatabaseURL = "https://docs.google.com/spreadsheets/d/{0}/export?format=csv&id={0}&gid={1}";
+    public string formatDatabaseURL = "https://docs.google.com/spreadsheets/d/{0}/export?format=csv&id={0}&gid={1}";
     public const string formatQuestionKey = "question{0}";
     public const string formatResourcesPath = "Questions/{0}";
     #endregion

@@ -43,10 +43,18 @@ public abstract class IPlayerController : MonoBehaviour
 
     protected void DebugLog(string message, bool force = false)
     {
+#if UNITY_EDITOR
+        if (!debugLogs && !force) return;
+        Debug.Log(message);
+#endif
     }
 
     protected void DebugLogWarning(string message, bool force = false)
     {
+#if UNITY_EDITOR
+        if (!debugLogs && !force) return;
+        Debug.LogWarning(message);
+#endif
     }
 
     protected void QueueEvent(Func<IEnumerator> e)

@@ -47,12 +47,12 @@ public class LocalMultiplayerController : DisplayController
 
     private IEnumerator PlayerTurn(IPlayerController player)
     {
-        gameplayUI.SwapPlayer(player == this ? eTurnIndicator.MyTurn : eTurnIndicator.MatesTurn);
+        gameplayUI.SwapPlayer(player == this ? eTurnIndicator.Player1 : eTurnIndicator.Player2);
         yield return new WaitForSeconds(1f);
         yield return StartCoroutine(Coroutines.WaitForInput());
         gameplayUI.SwapPlayer(eTurnIndicator.None);
         yield return new WaitForSeconds(0.5f);
-        gameplayUI.TurnIndicator(player == this ? eTurnIndicator.MyTurn : eTurnIndicator.MatesTurn);
+        gameplayUI.TurnIndicator(player == this ? eTurnIndicator.Player1 : eTurnIndicator.Player2);
     }
 
     protected override IEnumerator OnSelectCard(eCardStat stat, Action<Card> onComplete)
@@ -232,7 +232,7 @@ public class LocalMultiplayerController : DisplayController
             {
                 controller.ResetCard();
             }
-            if (uiControl) gameplayUI.ResultScreen(players.Contains(this) ? eResultScreen.PlayerOneWins : eResultScreen.PlayerTwoWins);
+            if (uiControl) gameplayUI.ResultScreen(players.Contains(this) ? eResultScreen.Player1 : eResultScreen.Player2);
             return null;
         });
     }

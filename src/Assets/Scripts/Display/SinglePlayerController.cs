@@ -228,7 +228,7 @@ public class SinglePlayerController : DisplayController
             {
                 controller.ResetCard();
             }
-            gameplayUI.ResultScreen(players.Contains(this) ? eResultScreen.Victory : eResultScreen.Gameover);
+            gameplayUI.ResultScreen(players.Contains(this) ? eResultScreen.You : eResultScreen.BacteriaBot);
             return null;
         });
     }
@@ -256,7 +256,7 @@ public class SinglePlayerController : DisplayController
         {
             bool isMe = player == this;
             gameplayUI.Selection(isMe);
-            gameplayUI.TurnIndicator(isMe ? eTurnIndicator.MyTurn : eTurnIndicator.OpponentsTurn);
+            gameplayUI.TurnIndicator(isMe ? eTurnIndicator.Player1 : eTurnIndicator.AI);
             return null;
         });
     }
