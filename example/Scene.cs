@@ -468,14 +468,14 @@ public class Scene
         return look.ToString();
     }
 
-    /// <summary>Hidden: under a transparent canvas group, on a card that is face down, or on another page of the gallery.</summary>
+    /// <summary>Hidden: under a transparent canvas group or a zero scale, on a card that is face down, or on another page of the gallery.</summary>
     bool Visible(Transform transform)
     {
         for (var item = transform; item != null; item = item.parent)
         {
             var canvasGroup = item.GetComponent<CanvasGroup>();
             var card = item.GetComponent<CardController>();
-            if (canvasGroup != null && canvasGroup.alpha < 0.01f) return false;
+            if ((canvasGroup != null && canvasGroup.alpha < 0.01f) || item.localScale.x == 0) return false;
             if (card != null && (!card.Show || card.Card == null)) return false;
             if (item.parent != null && item.parent == pageView.scrollRect.content)
             {
