@@ -23,6 +23,7 @@ public class Scene
     public GameplayUI gameplayUI;
     public TutorialContent gameOverLesson;
     public Text playerScore, opponentScore;
+    GameObject hint;
     #endregion
     #region Building
     /// <summary>Builds the scene and activates it.</summary>
@@ -169,9 +170,10 @@ public class Scene
         BuildGame(game);
 
         Label("Title", mainMenu, "Immunify");
-        StateButton("Single Player", mainMenu, UIStateManager.eState.Game, () => { gameManager.LocalMultiplayer = false; gameManager.Tutorial = false; });
-        StateButton("Local Multiplayer", mainMenu, UIStateManager.eState.Game, () => { gameManager.LocalMultiplayer = true; gameManager.Tutorial = false; });
-        StateButton("Tutorial", mainMenu, UIStateManager.eState.Game, () => { gameManager.LocalMultiplayer = false; gameManager.Tutorial = true; });
+        // The hints speak to one player against the bot: the two-player game hides them.
+        StateButton("Single Player", mainMenu, UIStateManager.eState.Game, () => { gameManager.LocalMultiplayer = false; gameManager.Tutorial = false; hint.SetActive(true); });
+        StateButton("Local Multiplayer", mainMenu, UIStateManager.eState.Game, () => { gameManager.LocalMultiplayer = true; gameManager.Tutorial = false; hint.SetActive(false); });
+        StateButton("Tutorial", mainMenu, UIStateManager.eState.Game, () => { gameManager.LocalMultiplayer = false; gameManager.Tutorial = true; hint.SetActive(true); });
         StateButton("Cards", mainMenu, UIStateManager.eState.Cards);
         StateButton("Settings", mainMenu, UIStateManager.eState.Settings);
         StateButton("About", mainMenu, UIStateManager.eState.About);
@@ -288,7 +290,7 @@ public class Scene
 
         // Tutorial.
         var tutorialArrows = Make("Tutorial Arrows", game, false);
-        var hint = Make("Hint", game);
+        hint = Make("Hint", game);
         var context = hint.AddComponent<TutorialContextSensitive>();
         context.tutorialEnabled = true;
         context.canvasGroup = hint.AddComponent<CanvasGroup>();

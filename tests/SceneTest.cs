@@ -10,15 +10,22 @@ using Xunit;
 /// <summary>Builds the example's scene anew for each test and drives it as a user would.</summary>
 public abstract class SceneTest : IDisposable
 {
-    protected readonly Scene scene;
+    protected Scene scene;
     protected readonly List<string> errors = new List<string>();
 
-    protected SceneTest(string sheetsFolder = null)
+    protected SceneTest()
+    {
+        Application.logMessageReceived += OnLog;
+        Rebuild(null);
+    }
+
+    /// <summary>A new start: no saved preferences, the question sheets downloaded from the folder given.</summary>
+    protected void Rebuild(string sheetsFolder)
     {
         UnityHost.UnloadScene();
         PlayerPrefs.DeleteAll();
+        errors.Clear();
         UnityEngine.Random.InitState(7);
-        Application.logMessageReceived += OnLog;
         scene = Scene.Build(sheetsFolder);
         UnityHost.Run(1);
     }
