@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		public static void InitState(int seed) { random = new System.Random(seed); }
 		public static int Range(int min, int max) { return min < max ? random.Next(min, max) : min; }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + (float)(random.Next() / (double)(int.MaxValue - 1)) * (max - min); }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }

@@ -68,10 +68,10 @@ namespace UnityEngine
 		public static bool Click(GameObject gameObject)
 		{
 			var clicked = false;
-			foreach (var handler in gameObject.GetComponentsInChildren<IPointerClickHandler>())
+			foreach (var component in gameObject.components.ToArray())
 			{
-				var behaviour = handler as Behaviour;
-				if (((Component)handler).gameObject != gameObject || (behaviour != null && !behaviour.isActiveAndEnabled)) continue;
+				var handler = component as IPointerClickHandler;
+				if (handler == null || !gameObject.activeInHierarchy || (component is Behaviour behaviour && !behaviour.isActiveAndEnabled)) continue;
 				handler.OnPointerClick(new PointerEventData());
 				clicked = true;
 			}
