@@ -68,7 +68,7 @@ public class Scene
     static Button MakeButton(string name, Transform parent, UnityAction onClick)
     {
         var button = Make(name, parent).AddComponent<Button>();
-        button.onClick.AddListener(onClick);
+        if (onClick != null) button.onClick.AddListener(onClick);
         return button;
     }
 
@@ -214,10 +214,10 @@ public class Scene
 
     static void StateButton(string name, Transform parent, UIStateManager.eState state, Action before = null)
     {
-        var button = MakeButton(name, parent, () => { });
-        var transition = button.gameObject.AddComponent<UIStateTransition>();
+        var buttonObject = Make(name, parent);
+        var transition = buttonObject.AddComponent<UIStateTransition>();
         transition.state = state;
-        button.onClick.AddListener(() =>
+        buttonObject.AddComponent<Button>().onClick.AddListener(() =>
         {
             if (before != null) before();
             transition.Trigger();
@@ -277,7 +277,7 @@ public class Scene
         var combat = MakeButton("Combat", game, stats.Select);
         stats.combatButton = combat.gameObject.AddComponent<CombatButton>();
         stats.combatButton.button = combat;
-        var swap = MakeButton("Swap", game, () => { });
+        var swap = MakeButton("Swap", game, null); // The players' controllers listen to it.
         var tutorialVisible = swap.gameObject.AddComponent<TutorialVisible>();
         tutorialVisible.gamemanager = gameManager;
         StateButton("Main Menu", game, UIStateManager.eState.MainMenu);
