@@ -456,9 +456,7 @@ public class Scene
         var clickable = objects.Where(gameObject =>
         {
             var button = gameObject.GetComponent<Button>();
-            var card = gameObject.GetComponent<CardController>();
             if (button) return button.interactable;
-            if (card) return card.Card != null && Visible(gameObject.transform);
             return gameObject.GetComponent<IPointerClickHandler>() != null && Visible(gameObject.transform);
         }).Select(gameObject => gameObject.name).Distinct();
         look.Append($"Clickable: {string.Join(", ", clickable)}\n");

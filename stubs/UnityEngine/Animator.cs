@@ -53,8 +53,7 @@ namespace UnityEngine
 		/// <summary>A trigger starts a new state, which replaces the triggers set before it.</summary>
 		public void SetTrigger(int id)
 		{
-			foreach (var key in new List<int>(parameters.Keys))
-				if (triggers.Contains(key)) parameters.Remove(key);
+			foreach (var trigger in triggers) parameters.Remove(trigger);
 			triggers.Add(id);
 			Set(id, true);
 		}

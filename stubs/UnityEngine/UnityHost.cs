@@ -113,7 +113,7 @@ namespace UnityEngine
 			var behaviour = component as Behaviour;
 			if (behaviour == null || behaviour.destroyed) return;
 			var active = behaviour.gameObject.activeInHierarchy;
-			if (!active) StopCoroutines(behaviour);
+			if (!active) (behaviour as MonoBehaviour)?.StopAllCoroutines();
 			if (active && !behaviour.awoken)
 			{
 				behaviour.awoken = true;
@@ -123,12 +123,6 @@ namespace UnityEngine
 			if (enabled == behaviour.notifiedEnabled) return;
 			behaviour.notifiedEnabled = enabled;
 			Call(behaviour, enabled ? "OnEnable" : "OnDisable");
-		}
-
-		static void StopCoroutines(Behaviour behaviour)
-		{
-			foreach (var coroutine in coroutines)
-				if (coroutine.owner == behaviour) coroutine.done = true;
 		}
 
 		internal static void Destroy(Object obj)
@@ -155,7 +149,7 @@ namespace UnityEngine
 			{
 				var behaviour = component as Behaviour;
 				if (behaviour == null || behaviour.destroyed) continue;
-				StopCoroutines(behaviour);
+				(behaviour as MonoBehaviour)?.StopAllCoroutines();
 				if (behaviour.notifiedEnabled)
 				{
 					behaviour.notifiedEnabled = false;
