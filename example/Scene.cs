@@ -451,7 +451,7 @@ public class Scene
         foreach (var text in objects.Select(gameObject => gameObject.GetComponent<Text>()))
         {
             if (text && text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text) && Visible(text.transform) && text.crossFadeAlpha > 0)
-                look.Append($"  [{text.name}] {text.text.Replace("\n", " ")}\n");
+                look.Append($"  [{text.name}] {text.text.Replace("\n", " ")}{Mark(text)}\n");
         }
         var clickable = objects.Where(gameObject =>
         {
@@ -466,6 +466,15 @@ public class Scene
                 look.Append($"  <{animator.name}> {string.Join(", ", animator.SetParameters)}\n");
         }
         return look.ToString();
+    }
+
+    /// <summary>The mark that an answer's colour shows, e.g. " (Wrong)"; empty for other texts.</summary>
+    static string Mark(Text text)
+    {
+        var answer = text.transform.parent != null ? text.transform.parent.GetComponent<QuestionAnswer>() : null;
+        if (answer == null || answer.text != text) return string.Empty;
+        var mark = answer.Correct ? "Correct" : answer.Wrong ? "Wrong" : answer.Selected ? "Selected" : answer.Disabled ? "Disabled" : null;
+        return mark != null ? $" ({mark})" : string.Empty;
     }
 
     /// <summary>Hidden: under a transparent canvas group or a zero scale, on a card that is face down, or on another page of the gallery.</summary>

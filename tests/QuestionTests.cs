@@ -57,10 +57,14 @@ public class QuestionTests : SceneTest
         var wrong = Popup.answers.First(answer => answer != right);
         Do("click " + wrong.name);
         Do("click Submit");
-        Do("wait 5");
+        Do("wait 1.5");
+        var look = scene.Look();
+        Do("wait 3.5");
 
         Assert.Equal(new[] { "False" }.Concat(Marks(right, wrong)), answered);
         Assert.Contains(Popup.textQuestion.text, Popup.wrongResponses);
+        Assert.Contains($"[Answer {wrong.name}] {wrong.text.text} (Wrong)", look);
+        Assert.Contains($"[Answer {right.name}] {right.text.text} (Correct)", look);
     }
 
     [Fact]

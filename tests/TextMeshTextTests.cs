@@ -8,7 +8,6 @@ public class TextMeshTextTests
         var gameObject = new GameObject("Label");
         gameObject.SetActive(false);
         var textMesh = gameObject.AddComponent<TextMesh>();
-        gameObject.AddComponent<Renderer>();
         var text = gameObject.AddComponent<TextMeshText>();
         text.textMesh = textMesh;
         text.wrap = wrap;

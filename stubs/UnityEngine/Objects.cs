@@ -88,8 +88,11 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+		/// <summary>Adds the components that the type requires and the object lacks first.</summary>
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (!components.Exists(item => !item.destroyed && require.type.IsInstanceOfType(item))) AddComponent(require.type);
 			var component = (Component)Activator.CreateInstance(type, true);
 			component.gameObject = this;
 			components.Add(component);

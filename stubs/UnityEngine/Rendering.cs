@@ -60,6 +60,7 @@ namespace UnityEngine
 		}
 	}
 
+	[RequireComponent(typeof(Renderer))]
 	public class TextMesh : Component
 	{
 		public string text;
@@ -108,8 +109,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
 		public void MovePosition(Vector3 position) { this.position = position; }
 		public void MoveRotation(Quaternion rotation) { this.rotation = rotation; }

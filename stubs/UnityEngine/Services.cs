@@ -150,7 +150,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public class RequireComponent : Attribute
+	{
+		internal readonly Type type;
+		public RequireComponent(Type type) { this.type = type; }
+	}
 	[AttributeUsage(AttributeTargets.Field)]
 	public abstract class PropertyAttribute : Attribute { }
 }
@@ -159,12 +163,18 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	/// <summary>Records the scene asked for: engine scenes are not part of this stand-in.</summary>
+	/// <summary>Records the scene asked for: engine scenes are not part of this stand-in. A single load
+	/// unloads the current scene first, as UnityHost.UnloadScene does.</summary>
 	public static class SceneManager
 	{
 		public static string requestedScene { get; private set; }
 
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { requestedScene = sceneName; }
-		public static void LoadSceneAsync(string sceneName, LoadSceneMode mode) { requestedScene = sceneName; }
+		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		{
+			if (mode == LoadSceneMode.Single) UnityHost.UnloadScene();
+			requestedScene = sceneName;
+		}
+
+		public static void LoadSceneAsync(string sceneName, LoadSceneMode mode) { LoadScene(sceneName, mode); }
 	}
 }

@@ -58,7 +58,7 @@ namespace UnityEngine
 
 			Camera.current = Camera.main;
 			foreach (var behaviour in behaviours)
-				if (behaviour.isActiveAndEnabled && behaviour.GetComponent<Renderer>()) Call(behaviour, "OnWillRenderObject");
+				if (Camera.current && behaviour.isActiveAndEnabled && behaviour.GetComponent<Renderer>()) Call(behaviour, "OnWillRenderObject");
 			Camera.current = null;
 		}
 

@@ -21,7 +21,7 @@ public class StatController : MonoBehaviour, IPointerClickHandler, ISubmitHandle
     set
     {
       _joker = value;
-      if (isActiveAndEnabled) animator.SetBool(parameterJoker, value);
+      if (animator.isActiveAndEnabled) animator.SetBool(parameterJoker, value);
     }
   }
 
@@ -31,7 +31,7 @@ public class StatController : MonoBehaviour, IPointerClickHandler, ISubmitHandle
     set
     {
       _locked = value;
-      if (isActiveAndEnabled) animator.SetBool(parameterLocked, value);
+      if (animator.isActiveAndEnabled) animator.SetBool(parameterLocked, value);
     }
   }
 
@@ -44,7 +44,7 @@ public class StatController : MonoBehaviour, IPointerClickHandler, ISubmitHandle
     set
     {
       _tutorialLocked = value;
-      if (isActiveAndEnabled) animator.SetBool(parameterTutorialLocked, value);
+      if (animator.isActiveAndEnabled) animator.SetBool(parameterTutorialLocked, value);
     }
   }
   public bool Selected
@@ -53,7 +53,7 @@ public class StatController : MonoBehaviour, IPointerClickHandler, ISubmitHandle
     set
     {
       _selected = value;
-      if (isActiveAndEnabled) animator.SetBool(parameterSelected, value);
+      if (animator.isActiveAndEnabled) animator.SetBool(parameterSelected, value);
     }
   }
   #endregion
