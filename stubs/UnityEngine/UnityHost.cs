@@ -57,8 +57,9 @@ namespace UnityEngine
 				if (behaviour.started && behaviour.isActiveAndEnabled) Call(behaviour, "LateUpdate");
 
 			Camera.current = Camera.main;
-			foreach (var behaviour in behaviours)
-				if (Camera.current && behaviour.isActiveAndEnabled && behaviour.GetComponent<Renderer>()) Call(behaviour, "OnWillRenderObject");
+			if (Camera.current)
+				foreach (var behaviour in behaviours)
+					if (behaviour.isActiveAndEnabled && behaviour.GetComponent<Renderer>()) Call(behaviour, "OnWillRenderObject");
 			Camera.current = null;
 		}
 
