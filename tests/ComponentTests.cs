@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -50,6 +51,25 @@ public class ComponentTests : IDisposable
         Assert.All(animators, animator => Assert.True(animator.GetBool("Joker") && !animator.GetBool("Locked")));
         UnityHost.Run(1);
         Assert.True(tutorial.button.interactable);
+    }
+
+    [Fact]
+    public void UnstoppableCoroutineRunsOnAfterTheSceneIsGone()
+    {
+        var steps = 0;
+        IEnumerator Count()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                steps++;
+                yield return null;
+            }
+        }
+
+        Coroutines.Unstoppable(Count());
+        UnityHost.UnloadScene();
+        UnityHost.Run(0.5f);
+        Assert.Equal(3, steps);
     }
 
     [Fact]

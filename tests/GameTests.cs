@@ -7,6 +7,18 @@ using Xunit;
 
 public class GameTests : SceneTest
 {
+    /// <summary>Calls back when its object is shown.</summary>
+    class Shown : MonoBehaviour
+    {
+        public Action onShown;
+        void OnEnable() { onShown(); }
+    }
+
+    void Click(string name)
+    {
+        foreach (var gameObject in UnityHost.Objects.Where(item => item.activeInHierarchy && item.name == name).ToList()) UnityHost.Click(gameObject);
+    }
+
     Animator ResultScreen { get { return scene.gameplayUI.resultScreen; } }
 
     int Play(Action turn)
@@ -69,6 +81,10 @@ public class GameTests : SceneTest
     [Fact]
     public void TutorialRunsItsLessonsToGameOver()
     {
+        // A lesson comes in its turn: the lost round's lesson after the card's stamp.
+        var firstWin = scene.root.GetComponentsInChildren<TutorialPlayerController>(true)[0].firstWin;
+        var resultShown = new List<CardController.eResult>();
+        firstWin.gameObject.AddComponent<Shown>().onShown = () => resultShown.Add(scene.root.GetComponentsInChildren<CardController>().First(card => card.name.StartsWith("Card ") && card.Position == 1).Result);
         Do("click Tutorial");
         var lessons = new List<string>();
         for (int i = 0; i < 800 && !scene.gameOverLesson.gameObject.activeInHierarchy; i++)
@@ -82,6 +98,34 @@ public class GameTests : SceneTest
         Assert.Equal(new[] { "Intro Lesson", "Cards Lesson", "Bots Turn Lesson", "First Win Lesson", "Points Lesson", "New Round Lesson", "Sneaky Lesson", "Game Over Lesson" }, lessons);
         Assert.Equal("2", scene.playerScore.text);
         Assert.Equal("1", scene.opponentScore.text);
+        Assert.Equal(new[] { CardController.eResult.Lose }, resultShown);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void SyncOfADisabledPlayerFinishesOnceItIsEnabledAgain()
+    {
+        Do("click Single Player");
+        var bot = scene.gameManager.singlePlayerControllers[1];
+        var synced = false;
+        bot.Sync(() => synced = true);
+        bot.enabled = false;
+        UnityHost.Run(1);
+        Assert.False(synced);
+        bot.enabled = true;
+        UnityHost.Run(1);
+        Assert.True(synced);
+    }
+
+    [Fact]
+    public void GameWithoutItsOptionalAnimatorsLeavesCleanly()
+    {
+        scene.gameplayUI.versus = null;
+        scene.gameplayUI.fightText = null;
+        Do("click Single Player");
+        Do("click Main Menu");
+
+        Assert.True(Active("MainMenu"));
         Assert.Empty(errors);
     }
 
@@ -106,6 +150,25 @@ public class GameTests : SceneTest
         Assert.Null(scene.gameManager.Players);
         Assert.True(Active("MainMenu"));
         Assert.False(Active("Game"));
+    }
+
+    [Fact]
+    public void TimedTransitionFiresOnlyWhileItsScreenShows()
+    {
+        var splash = new GameObject("Splash", typeof(RectTransform));
+        splash.SetActive(false);
+        splash.transform.SetParent(UnityHost.Objects.First(item => item.name == "MainMenu").transform);
+        var transition = splash.AddComponent<UIStateTransition>();
+        transition.state = UIStateManager.eState.About;
+        transition.timed = 1;
+        splash.SetActive(true);
+        Do("wait 1.5");
+        Assert.Equal(UIStateManager.eState.About, scene.menu.State);
+
+        Click("Back");
+        Click("Settings");
+        Do("wait 2");
+        Assert.Equal(UIStateManager.eState.Settings, scene.menu.State);
     }
 
     [Fact]

@@ -9,14 +9,13 @@ public class QuestionTests : SceneTest
 {
     QuestionPopup Popup { get { return scene.questionPopup; } }
 
-    /// <summary>Opens a question from the menu and records the first answer it gives, with the marks shown then.</summary>
+    /// <summary>Opens a question from the menu and records each answer it gives, with the marks shown then.</summary>
     List<string> Open(string button)
     {
         var result = new List<string>();
         Do("click " + button);
         Popup.OnAnswered += correct =>
         {
-            if (result.Count > 0) return;
             result.Add(correct.ToString());
             result.AddRange(Popup.answers.Select(answer => answer.Correct ? "correct" : answer.Wrong ? "wrong" : "-"));
         };
@@ -56,8 +55,11 @@ public class QuestionTests : SceneTest
         var right = Right(eQuestionType.Hard);
         var wrong = Popup.answers.First(answer => answer != right);
         Do("click " + wrong.name);
-        Do("click Submit");
-        Do("wait 1.5");
+        UnityHost.Click(Popup.buttonSubmit.gameObject);
+        // The answer shown as chosen cannot be chosen and submitted again.
+        UnityHost.Click(wrong.gameObject);
+        UnityHost.Click(Popup.buttonSubmit.gameObject);
+        Do("wait 3.5");
         var look = scene.Look();
         Do("wait 3.5");
 
@@ -113,6 +115,18 @@ public class QuestionTests : SceneTest
         Assert.Equal(6, scene.questionDatabase.QuestionsHard.Count);
         Assert.Equal(string.Empty, PlayerPrefs.GetString("question1"));
         Assert.Contains(errors, error => error.StartsWith("Failed to download database: "));
+    }
+
+    [Fact]
+    public void QuotedFieldsKeepTheirCommasAndQuotes()
+    {
+        var folder = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(folder, "1.csv"), "Question,Answer\n\"Which, of these, is \"\"good\"\"?\",\"Yes, this\",No\n");
+        Rebuild(folder);
+
+        var easy = Assert.Single(scene.questionDatabase.QuestionsEasy);
+        Assert.Equal("Which, of these, is \"good\"?", easy.question);
+        Assert.Equal(new[] { "Yes, this", "No" }, easy.answers);
     }
 
     [Fact]

@@ -91,6 +91,11 @@ namespace UnityEngine
 		/// <summary>Adds the components that the type requires and the object lacks first.</summary>
 		public Component AddComponent(Type type)
 		{
+			if (type.IsAbstract || type == typeof(MonoBehaviour))
+			{
+				Debug.LogError($"AddComponent asking for invalid type '{type.Name}'.");
+				return null;
+			}
 			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (!components.Exists(item => !item.destroyed && require.type.IsInstanceOfType(item))) AddComponent(require.type);
 			var component = (Component)Activator.CreateInstance(type, true);
@@ -187,10 +192,12 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			UnityHost.invokes.Add(new KeyValuePair<double, Action>(Time.now + time, () =>
-			{
-				if (this) UnityHost.Call(this, methodName);
-			}));
+			UnityHost.invokes.Add((Time.now + time, this, methodName));
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			UnityHost.invokes.RemoveAll(invoke => invoke.owner == this && invoke.method == methodName);
 		}
 	}
 

@@ -124,6 +124,7 @@ namespace UnityEngine
 
 		public void Emit(int count) { particleCount += count; }
 		public void Play() { isPlaying = true; isPaused = false; }
+		public void Pause() { isPlaying = false; isPaused = true; }
 		public void Stop() { isPlaying = false; particleCount = 0; }
 	}
 

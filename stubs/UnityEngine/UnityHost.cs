@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<KeyValuePair<double, Action>> invokes = new List<KeyValuePair<double, Action>>();
+		internal static readonly List<(double time, MonoBehaviour owner, string method)> invokes = new List<(double time, MonoBehaviour owner, string method)>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
 		/// <summary>Simulated seconds a frame.</summary>
@@ -44,9 +44,9 @@ namespace UnityEngine
 
 			foreach (var invoke in invokes.ToArray())
 			{
-				if (invoke.Key > Time.now) continue;
+				if (invoke.time > Time.now) continue;
 				invokes.Remove(invoke);
-				invoke.Value();
+				if (invoke.owner) Call(invoke.owner, invoke.method);
 			}
 
 			foreach (var coroutine in coroutines.ToArray())

@@ -8,6 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Coroutines {
 	private static MonoBehaviour unstoppableInstance;
+	private class UnstoppableWorker : MonoBehaviour { }
 
 	/// <summary>
 	/// Immediately completes the specified coroutine.
@@ -103,7 +104,7 @@ public static class Coroutines {
 	/// <param name="coroutine">The coroutine.</param>
 	public static Coroutine Unstoppable(this IEnumerator coroutine) {
 		if (unstoppableInstance == null) {
-			unstoppableInstance = new GameObject("UnstoppableCoroutine: Worker").AddComponent<MonoBehaviour>();
+			unstoppableInstance = new GameObject("UnstoppableCoroutine: Worker").AddComponent<UnstoppableWorker>();
 			UnityEngine.Object.DontDestroyOnLoad(unstoppableInstance.gameObject);
 		}
 		return unstoppableInstance.StartCoroutine(coroutine);

@@ -43,11 +43,11 @@ public class QuestionDatabase : MonoBehaviour
         try
         {
             var result = new List<Question>();
-            var rows = data.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            var rows = data.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 1; i < rows.Length; ++i)
             {
-                var columns = new List<string>(rows[i].Split(','));
+                var columns = SplitColumns(rows[i]);
                 if (columns[0].Length == 0) continue;
                 if (columns.FindAll(s => s.Length > 0).Count < 3) continue;
 
@@ -66,6 +66,32 @@ public class QuestionDatabase : MonoBehaviour
             Debug.LogException(e);
             return null;
         }
+    }
+
+    // Splits a CSV row on its commas, but not on those inside a quoted field ("a, b" or "say ""hi""").
+    static List<string> SplitColumns(string row)
+    {
+        var columns = new List<string>();
+        var column = new StringBuilder();
+        var quoted = false;
+
+        for (int i = 0; i < row.Length; ++i)
+        {
+            if (row[i] == '"')
+            {
+                if (quoted && i + 1 < row.Length && row[i + 1] == '"') column.Append(row[++i]);
+                else quoted = !quoted;
+            }
+            else if (row[i] == ',' && !quoted)
+            {
+                columns.Add(column.ToString());
+                column.Length = 0;
+            }
+            else column.Append(row[i]);
+        }
+
+        columns.Add(column.ToString());
+        return columns;
     }
 
     string Load(string gid)

@@ -124,6 +124,7 @@ public class QuestionPopup : MonoBehaviour
     {
         buttonSubmit.interactable = false;
         timer.StopTimer();
+        answers.ForEach(answer => answer.OnSelect -= OnAnswerSelect);
 
         QuestionAnswer selectedAnswer = null;
 
@@ -170,7 +171,7 @@ public class QuestionPopup : MonoBehaviour
             ? true
             : selectedAnswer == correctAnswer);
 
-        Close();
+        StartCoroutine(ToAlpha(0));
         yield break;
     }
 

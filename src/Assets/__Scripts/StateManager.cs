@@ -30,7 +30,7 @@ public class StateManager<TStateEnum> : MonoBehaviour
     {
         ResetParameters();
         animator.SetTrigger("Initialize");
-        TransitionToState(State = state);
+        TransitionToState(state);
     }
 
     public void TransitionToState(TStateEnum state)

@@ -21,4 +21,9 @@ public class StateTransition<TStateEnum> : MonoBehaviour
             Invoke("Trigger", timed);
         }
     }
+
+    void OnDisable()
+    {
+        CancelInvoke("Trigger");
+    }
 }

@@ -33,7 +33,11 @@ public abstract class IPlayerController : MonoBehaviour
             QueueEvent(wait);
 
             while (waiting)
+            {
+                // Stopping the queue clears it: queue the wait again, to run once the queue runs again.
+                if (!eventQueue.Contains(wait)) QueueEvent(wait);
                 yield return null;
+            }
         }
         while (eventQueue.Count > 0);
 

@@ -65,6 +65,7 @@ public class SinglePlayerController : DisplayController
             {
                 yield return null;
             }
+            questionPopup.OnAnswered -= onAnswered;
         }
     }
 

@@ -48,7 +48,7 @@ public class TutorialPlayerController : SinglePlayerController
     DebugLog($"[{nameof(OnSelectCard)}]");
     var selecting = true;
     var selectedCard = cardControllers.Find(CardController.FindSelected);
-    selectedCard.Show = true;
+    if (selectedCard) selectedCard.Show = true;
 
     statGroupController.SetStat(stat);
     statGroupController.SetCard(selectedCard == null ? null : selectedCard.Card);
@@ -64,6 +64,7 @@ public class TutorialPlayerController : SinglePlayerController
     {
       selecting = true;
       while (selecting) yield return null;
+      selectedCard = cardControllers.Find(CardController.FindSelected);
     } while (selectedCard == null);
     statGroupController.OnSelect -= selectStat;
 
@@ -77,7 +78,7 @@ public class TutorialPlayerController : SinglePlayerController
     var selecting = true;
     var selectedStat = eCardStat.None;
     var selectedCard = cardControllers.Find(CardController.FindSelected);
-    selectedCard.Show = true;
+    if (selectedCard) selectedCard.Show = true;
 
     statGroupController.SetStat(selectedStat);
     statGroupController.SetCard(selectedCard == null ? null : selectedCard.Card);
@@ -103,8 +104,9 @@ public class TutorialPlayerController : SinglePlayerController
     {
       selecting = true;
       while (selecting) yield return null;
+      selectedCard = cardControllers.Find(CardController.FindSelected);
       // Check joker.
-      if (selectedCard.Card.type.Is(eCardType.Joker))
+      if (selectedCard != null && selectedCard.Card.type.Is(eCardType.Joker))
         selectedStat = eCardStat.Joker;
 
     } while (selectedStat == eCardStat.None || selectedCard == null); // If null, user tried to deselect cancelled card selection.
@@ -153,18 +155,18 @@ public class TutorialPlayerController : SinglePlayerController
   void OnBattleLose(List<IPlayerController> players)
   {
     if (!players.Contains(this) || round != 1) return;
-    var lose = firstWin.StartTutorial();
     QueueEvent(() =>
     {
+      var lose = firstWin.StartTutorial();
       return lose.ToIEnumerator();
     });
   }
   void OnBattleWin(List<IPlayerController> players)
   {
     if (round != 1) return;
-    var win = points.StartTutorial();
     QueueEvent(() =>
     {
+      var win = points.StartTutorial();
       return win.ToIEnumerator();
     });
   }

@@ -134,9 +134,9 @@ public class GameplayUI : MonoBehaviour
     #region Unity
     void OnDisable()
     {
-        fightText.gameObject.SetActive(false);
-        resultScreen.gameObject.SetActive(false);
-        versus.gameObject.SetActive(false);
+        if (fightText) fightText.gameObject.SetActive(false);
+        if (resultScreen) resultScreen.gameObject.SetActive(false);
+        if (versus) versus.gameObject.SetActive(false);
     }
     #endregion
 }

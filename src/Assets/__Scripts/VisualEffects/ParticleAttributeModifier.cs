@@ -11,7 +11,7 @@ public class ParticleAttributeModifier : MonoBehaviour
     {
         if (isPaused && !particles.isPaused)
         {
-            particles.Stop();
+            particles.Pause();
         }
         else if (!isPaused && !particles.isPlaying)
         {

@@ -6,16 +6,19 @@ public class Tutorial : MonoBehaviour
 {
   public Button button;
   public StatController[] statControllers;
+  Coroutine fade;
 
   public void Close()
   {
-    StartCoroutine( ToAlpha( 0f ) );
+    if ( fade != null ) StopCoroutine( fade );
+    fade = StartCoroutine( ToAlpha( 0f ) );
   }
 
   public void Open()
   {
     gameObject.SetActive( true );
-    StartCoroutine( ToAlpha( 1f ) );
+    if ( fade != null ) StopCoroutine( fade );
+    fade = StartCoroutine( ToAlpha( 1f ) );
   }
 
   IEnumerator RunTutorial()
