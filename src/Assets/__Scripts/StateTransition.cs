@@ -1,8 +1,5 @@
 using UnityEngine;
 
-//
-// Written against StateManager<TStateEnum>
-//
 public class StateTransition<TStateEnum> : MonoBehaviour
 {
     public TStateEnum state;
