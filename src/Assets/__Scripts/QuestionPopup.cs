@@ -70,10 +70,10 @@ public class QuestionPopup : MonoBehaviour
 
         for (int i = 0; i < answers.Count; i++)
         {
-            var doesNotleft = (i >= shuffledAnswers.Length);
+            var noAnswer = (i >= shuffledAnswers.Length);
 
-            answers[i].Disabled = doesNotleft;
-            answers[i].text.text = doesNotleft
+            answers[i].Disabled = noAnswer;
+            answers[i].text.text = noAnswer
                 ? string.Empty
                 : shuffledAnswers[i];
         }
@@ -142,7 +142,7 @@ public class QuestionPopup : MonoBehaviour
 
             yield return new WaitForSeconds(0.5f);
 
-            AudioManager.Instance.PlayQuestionResponse(selectedAnswer == correctAnswer ? true : false);
+            AudioManager.Instance.PlayQuestionResponse(selectedAnswer == correctAnswer);
             textQuestion.text = (selectedAnswer == correctAnswer)
                 ? correctResponses.Random()
                 : wrongResponses.Random();
