@@ -192,7 +192,7 @@ public class GameManager : MonoBehaviour
       Players.Add(new Player { controller = controllers[i] });
     }
 
-    Players.ForEach(player => GameEvents.OnPlayerJoin((player.controller)));
+    Players.ForEach(player => GameEvents.OnPlayerJoin(player.controller));
 
     StartCoroutine(Deal());
   }
@@ -426,15 +426,14 @@ public class GameManager : MonoBehaviour
       // Leader was handled above, set flag to false too.
       if (!player.leader)
       {
-        var _player = player;
-        GameEvents.OnPlayerTurn(_player.controller);
+        GameEvents.OnPlayerTurn(player.controller);
 
         yield return StartCoroutine(SyncPlayers(players));
         selected = false;
         player.controller.SelectCard(statChoice, card =>
         {
-          cards.Add(new PlayerCard { card = card, player = _player });
-          GameEvents.OnPlayerCardSelect(_player.controller, card);
+          cards.Add(new PlayerCard { card = card, player = player });
+          GameEvents.OnPlayerCardSelect(player.controller, card);
           selected = true;
 
           // Exception for jokers which uses it's own stat.

@@ -157,8 +157,7 @@ public class TutorialPlayerController : SinglePlayerController
     if (!players.Contains(this) || round != 1) return;
     QueueEvent(() =>
     {
-      var lose = firstWin.StartTutorial();
-      return lose.ToIEnumerator();
+      return firstWin.StartTutorial().ToIEnumerator();
     });
   }
   void OnBattleWin(List<IPlayerController> players)
@@ -166,8 +165,7 @@ public class TutorialPlayerController : SinglePlayerController
     if (round != 1) return;
     QueueEvent(() =>
     {
-      var win = points.StartTutorial();
-      return win.ToIEnumerator();
+      return points.StartTutorial().ToIEnumerator();
     });
   }
   int round;

@@ -60,7 +60,7 @@ public class UIPageView : MonoBehaviour
 
 		Initialize();
 
-		pages	 = Mathf.Max(1, Mathf.CeilToInt((childs / (float)contentPerPage)));
+		pages	 = Mathf.Max(1, Mathf.CeilToInt(childs / (float)contentPerPage));
 		pageSize = ((RectTransform)scrollRect.transform).rect.width;
 
 		var size   = scrollRect.content.sizeDelta;
