@@ -423,7 +423,7 @@ public class Scene
                 break;
             case "click":
                 var name = words.Length > 1 ? words[1].Trim() : string.Empty;
-                if (!UnityHost.Objects.Where(gameObject => gameObject.activeInHierarchy && gameObject.name == name).ToList().Aggregate(false, (clicked, gameObject) => UnityHost.Click(gameObject) || clicked))
+                if (!Click(name))
                     output.WriteLine($"Nothing named '{name}' can be clicked.");
                 break;
             case "wait":
@@ -441,6 +441,13 @@ public class Scene
         }
         UnityHost.Run(2);
         return true;
+    }
+
+    /// <summary>Clicks every active object of that name, without running frames.</summary>
+    /// <returns>False when none of them could be clicked.</returns>
+    public bool Click(string name)
+    {
+        return UnityHost.Objects.Where(gameObject => gameObject.activeInHierarchy && gameObject.name == name).ToList().Aggregate(false, (clicked, gameObject) => UnityHost.Click(gameObject) || clicked);
     }
 
     /// <summary>What the screen shows: the visible texts, what can be clicked, the set parameters of active animators.</summary>

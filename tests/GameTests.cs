@@ -14,11 +14,6 @@ public class GameTests : SceneTest
         void OnEnable() { onShown(); }
     }
 
-    void Click(string name)
-    {
-        foreach (var gameObject in UnityHost.Objects.Where(item => item.activeInHierarchy && item.name == name).ToList()) UnityHost.Click(gameObject);
-    }
-
     Animator ResultScreen { get { return scene.gameplayUI.resultScreen; } }
 
     int Play(Action turn)
@@ -165,8 +160,8 @@ public class GameTests : SceneTest
         Do("wait 1.5");
         Assert.Equal(UIStateManager.eState.About, scene.menu.State);
 
-        Click("Back");
-        Click("Settings");
+        scene.Click("Back");
+        scene.Click("Settings");
         Do("wait 2");
         Assert.Equal(UIStateManager.eState.Settings, scene.menu.State);
     }
